@@ -18,7 +18,7 @@ class Program
 		Console.WriteLine(Art);
 		Console.WriteLine("-- Welcome to Gegamo's bootstrapper --\n");
 
-		string baseUrl = "https://github.com";
+		string baseUrl = Environment.GetEnvironmentVariable("BOOTSTRAPPER_BASE_URL") ?? "https://github.com";
 		string versionUrl = "/solbebex/gegamo/releases/download/ohio/version.txt";
 		string zipUrl = "/solbebex/gegamo/releases/download/ohio/Gegamo.zip";
 
