@@ -43,6 +43,12 @@ class Program
 		{
 			Console.WriteLine("New version available! Updating...");
 
+			if (!DownloadFile(baseUrl + zipUrl, zipPath))
+			{
+				Console.WriteLine("Failed to download the update!");
+				return;
+			}
+
 			if (Directory.Exists(debugFolder))
 			{
 				try
@@ -54,12 +60,6 @@ class Program
 					Console.WriteLine("Failed to delete existing files: " + ex.Message);
 					return;
 				}
-			}
-
-			if (!DownloadFile(baseUrl + zipUrl, zipPath))
-			{
-				Console.WriteLine("Failed to download the update!");
-				return;
 			}
 
 			try
